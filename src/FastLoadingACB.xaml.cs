@@ -125,6 +125,9 @@ namespace FastLoadingACB
             {
                 // A null source is handed on as it is and clears the inner box's items.
                 var value = (IEnumerable)e.NewValue;
+                // The box may filter the new source without a text change, so the count left from
+                // the previous pass must not block its matches.
+                fastLoadingACB.counter = 0;
                 fastLoadingACB.acbFastLoading.ItemsSource = value;
             }
         }
@@ -145,9 +148,8 @@ namespace FastLoadingACB
         /// </summary>
         private void acbFastLoading_Loaded(object sender, RoutedEventArgs e)
         {
-            // Each call counts an accepted entry, and only TextChanged resets the counter. So the
-            // cap limits matches per text change, not per filter pass. Entries after the cap is
-            // reached are rejected even when they match.
+            // Each call counts an accepted entry; TextChanged and a new items source reset the
+            // counter. Entries after the cap is reached are rejected even when they match.
             this.acbFastLoading.TextFilter = (search, value) =>
             {
                 //Ereignis 1: value-Länge ist größer 0?
@@ -175,8 +177,8 @@ namespace FastLoadingACB
         }
 
         /// <summary>
-        /// Counts the matches accepted since the last text change. It is compared against
-        /// MaxItemsInDropDown in the filter.
+        /// Counts the matches accepted since the last text change or new items source. It is
+        /// compared against MaxItemsInDropDown in the filter.
         /// </summary>
         private int counter = 0;
 
@@ -186,8 +188,7 @@ namespace FastLoadingACB
         private void acbFastLoading_TextChanged(object sender, RoutedEventArgs e)
         {
             // This must run before the box filters for the new text. Otherwise the count left from
-            // the previous search would block matches. If a filter pass is triggered without a
-            // text change, the counter is not reset.
+            // the previous search would block matches.
             counter = 0;
         }
     }
