@@ -108,9 +108,8 @@ namespace FastLoadingACB
             {
                 // The cast requires a double. Values set through the property meet this, because
                 // the property is registered as double.
-                var value = (double)e.NewValue;
                 // Only the inner box is resized. The UserControl's own Width is left unchanged.
-                fastLoadingACB.acbFastLoading.Width = value;
+                fastLoadingACB.acbFastLoading.Width = (double)e.NewValue;
             }
         }
 
@@ -123,12 +122,11 @@ namespace FastLoadingACB
             var fastLoadingACB = obj as FastLoadingACB;
             if (null != fastLoadingACB)
             {
-                // A null source is handed on as it is and clears the inner box's items.
-                var value = (IEnumerable)e.NewValue;
                 // The box may filter the new source without a text change, so the count left from
                 // the previous pass must not block its matches.
                 fastLoadingACB.counter = 0;
-                fastLoadingACB.acbFastLoading.ItemsSource = value;
+                // A null source is handed on as it is and clears the inner box's items.
+                fastLoadingACB.acbFastLoading.ItemsSource = (IEnumerable)e.NewValue;
             }
         }
 
